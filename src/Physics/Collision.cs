@@ -1,0 +1,7 @@
+namespace LazerValkyriez.Physics
+{
+	public enum CollisionResolveMode
+	{
+		Both, OnlyA, OnlyB
+	}
+}

@@ -1,0 +1,33 @@
+using System;
+using Bismuth.Framework.Physics;
+using LazerValkyriez.Actors;
+using Microsoft.Xna.Framework;
+
+namespace LazerValkyriez.Physics
+{
+    public class PlanetCollisionManager : ICollisionManager
+    {
+        public bool CheckCollision(PlanetActor a, PlanetActor b)
+        {
+            var maxBoundries = a.Radius + b.Radius;
+
+            return (Vector2.DistanceSquared(a.Position, b.Position) < maxBoundries*maxBoundries);
+        }
+
+        public void ResolveCollision(PlanetActor a, PlanetActor b, CollisionResolveMode mode)
+        {
+            var bodyA = a.Body;
+            var bodyB = b.Body;
+
+            var maxBoundries = a.Radius + b.Radius;
+
+            var direction = a.Position - b.Position;
+            a.Position = b.Position + Vector2.Normalize(direction)*maxBoundries;
+            a.Body.Velocity = Vector2.Reflect(a.Body.Velocity, Vector2.Normalize(direction));
+        }
+
+        public void Update(GameTime gameTime)
+        {
+        }
+    }
+}

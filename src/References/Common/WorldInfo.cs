@@ -1,0 +1,6 @@
+namespace LazerValkyriez
+{
+    public class WorldInfo
+    {
+    }
+}
