@@ -354,7 +354,7 @@ namespace LazerValkyriez.Actors
 				_thumbStickVelocity.X = -_thumbStickVelocity.X;
 			}
 
-			ArmVisual.Rotation = _armRotation + (float)Math.Atan2(_thumbStickVelocity.Y, _thumbStickVelocity.X * (int)RunDirection);
+			if (!isDucked) ArmVisual.Rotation = _armRotation + (float)Math.Atan2(_thumbStickVelocity.Y, _thumbStickVelocity.X * (int)RunDirection);
 
 			if (_isAimMode)
 			{

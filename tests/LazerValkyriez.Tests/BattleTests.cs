@@ -77,6 +77,10 @@ namespace LazerValkyriez.Tests
             Assert.Equal(AnimationState.Playing, player.RunStoryboard.State);
             Assert.InRange(Vector2.Distance(player.Position, planet.Position), 130, 136);
 
+            for (var frame = 0; frame < 3; frame++)
+                _game.Step(Keys.S, Keys.A);
+            Assert.Equal(0.3f, player.ArmVisual.Rotation, 3); // ducked, the arm aims
+
             _game.Step(Keys.Space);
             _game.Step();
             _game.Step();
