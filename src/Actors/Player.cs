@@ -29,7 +29,7 @@ namespace LazerValkyriez.Actors
 
 		public PlayerInput Input { get; set; }
 
-		public Storyboard IdelStoryboard;
+		public Storyboard IdleStoryboard;
 		public Storyboard RunStoryboard;
 		public Storyboard ShootStoryboard;
 
@@ -77,7 +77,7 @@ namespace LazerValkyriez.Actors
 
 		public PlayerIndex PlayerIndex { get; set; }
 
-		public float Fule { get; set; }
+		public float Fuel { get; set; }
 
 		private bool _isFlying = false;
 
@@ -89,7 +89,7 @@ namespace LazerValkyriez.Actors
 			Health = MAX_HEALTH;
 			Earthquake = new Earthquake();
 			Emitter = new ParticleEmitter();
-			Fule = 100; // Fule in inital state
+			Fuel = 100; // Fuel in initial state
 		}
 
 		public void LoadContent()
@@ -151,14 +151,14 @@ namespace LazerValkyriez.Actors
 					Body.Velocity *= 0.6f;
 					Collision.ResolveCollision(this, planetActor, LazerValkyriez.Physics.CollisionResolveMode.OnlyA);
 
-					Vector2 p = Vector2.Normalize(planet.Body.Position - this.Body.Position);
+					Vector2 toPlanet = Vector2.Normalize(planet.Body.Position - this.Body.Position);
 
-					float diff = Polar2.CreateFromVector(new Vector2(p.Y, -p.X)).Theta;
+					float diff = Polar2.CreateFromVector(new Vector2(toPlanet.Y, -toPlanet.X)).Theta;
 					diff = MathHelper.WrapAngle(this.Body.Rotation - diff);
 
 					if (diff > -0.5f && diff < 0.5f)
 					{
-						this.Body.Velocity -= Vector2.Dot(Body.Velocity, p) / p.LengthSquared() * p;
+						this.Body.Velocity -= Vector2.Dot(Body.Velocity, toPlanet) / toPlanet.LengthSquared() * toPlanet;
 						IsOnPlanet = true;
 					}
 					else
@@ -243,12 +243,12 @@ namespace LazerValkyriez.Actors
 				Body.Velocity -= normal * JUMP_STRENGTH;
 			}
 
-			if (Input.Jump.IsPressedOnce && !IsOnPlanet && Fule > 0)
+			if (Input.Jump.IsPressedOnce && !IsOnPlanet && Fuel > 0)
 			{
 				_isFlying = true;
 			}
 
-			if (!Input.Jump.IsPressed || Fule == 0)
+			if (!Input.Jump.IsPressed || Fuel == 0)
 			{
 				_isFlying = false;
 			}
@@ -257,16 +257,16 @@ namespace LazerValkyriez.Actors
 
 			if (isDucked)
 			{
-				int s = (int)RunDirection;
+				int direction = (int)RunDirection;
 
 				if (Input.Left.IsPressed)
 				{
-					ArmVisual.Rotation += s * 0.1f;
+					ArmVisual.Rotation += direction * 0.1f;
 				}
 
 				if (Input.Right.IsPressed)
 				{
-					ArmVisual.Rotation -= s * 0.1f;
+					ArmVisual.Rotation -= direction * 0.1f;
 				}
 
 				// limit
@@ -296,25 +296,25 @@ namespace LazerValkyriez.Actors
 
 				Emitter.Emit();
 
-				Fule -= dt * 0.035f;
+				Fuel -= dt * 0.035f;
 
-				if (Fule < 0) Fule = 0;
+				if (Fuel < 0) Fuel = 0;
 
-				if ((int)Fule % 2 == 0)
+				if ((int)Fuel % 2 == 0)
 				{
 					Game.SoundManager.GetCue("Launch").Play();
 				}
 			}
 			else if (IsOnPlanet)
 			{
-				if (Fule < 100)
+				if (Fuel < 100)
 				{
-					Fule += dt * 0.035f;
+					Fuel += dt * 0.035f;
 				}
 
-				if (Fule > 100)
+				if (Fuel > 100)
 				{
-					Fule = 100;
+					Fuel = 100;
 				}
 			}
 
@@ -375,10 +375,10 @@ namespace LazerValkyriez.Actors
 				if (ArmVisual.Rotation < -MathHelper.PiOver2) ArmVisual.Rotation = -MathHelper.PiOver2;
 			}
 
-			float artm = ArmVisual.Rotation;
+			float aimRotation = ArmVisual.Rotation;
 			if (RunDirection == RunDirection.Left)
 			{
-				artm = MathHelper.Pi - ArmVisual.Rotation;
+				aimRotation = MathHelper.Pi - ArmVisual.Rotation;
 			}
 
 			// rocket charge
@@ -408,7 +408,7 @@ namespace LazerValkyriez.Actors
 				rocket.Owner = this;
 				rocket.Scene = Scene;
 				rocket.Position = GunVisual.WorldPosition;
-				rocket.Body.Velocity = new Polar2(Body.Rotation - artm, _rocketCharge * 600 + 200).ToVector2();
+				rocket.Body.Velocity = new Polar2(Body.Rotation - aimRotation, _rocketCharge * 600 + 200).ToVector2();
 
 				rocket.LoadContent();
 
@@ -435,7 +435,7 @@ namespace LazerValkyriez.Actors
 				Lazer lazer = new Lazer();
 				lazer.Owner = this;
 				lazer.Scene = Scene;
-				lazer.Body.Velocity = new Polar2(Body.Rotation - artm, 800).ToVector2();
+				lazer.Body.Velocity = new Polar2(Body.Rotation - aimRotation, 800).ToVector2();
 				lazer.Position = GunVisual.WorldPosition + lazer.Body.Velocity * 0.05f;
 
 				lazer.LoadContent();

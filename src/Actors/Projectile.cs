@@ -99,21 +99,21 @@ namespace LazerValkyriez.Actors
                 if (actor is Player)
                 {
                     var player = (Player) actor;
-                    var q = ComputeForce(player.Body, Body, Shake, 50);
-                    player.Earthquake.StartX(q*0.8f);
-                    player.Earthquake.StartY(q);
+                    var force = ComputeForce(player.Body, Body, Shake, 50);
+                    player.Earthquake.StartX(force*0.8f);
+                    player.Earthquake.StartY(force);
                 }
             }
         }
 
-        public float ComputeForce(Body b1, Body b2, float f, float r)
+        public float ComputeForce(Body b1, Body b2, float maxForce, float radius)
         {
             var direction = b1.Position - b2.Position;
             
 
             var centerDist = direction.Length();
-            var maxDist = r*8;
-            var force = -centerDist * f / maxDist + f;
+            var maxDist = radius*8;
+            var force = -centerDist * maxForce / maxDist + maxForce;
 
             return (force > 0? force: 0);
         }

@@ -9,9 +9,9 @@ namespace LazerValkyriez.Physics
     {
         public bool CheckCollision(PlanetActor a, PlanetActor b)
         {
-            var maxBoundries = a.Radius + b.Radius;
+            var maxBoundaries = a.Radius + b.Radius;
 
-            return (Vector2.DistanceSquared(a.Position, b.Position) < maxBoundries*maxBoundries);
+            return (Vector2.DistanceSquared(a.Position, b.Position) < maxBoundaries*maxBoundaries);
         }
 
         public void ResolveCollision(PlanetActor a, PlanetActor b, CollisionResolveMode mode)
@@ -19,10 +19,10 @@ namespace LazerValkyriez.Physics
             var bodyA = a.Body;
             var bodyB = b.Body;
 
-            var maxBoundries = a.Radius + b.Radius;
+            var maxBoundaries = a.Radius + b.Radius;
 
             var direction = a.Position - b.Position;
-            a.Position = b.Position + Vector2.Normalize(direction)*maxBoundries;
+            a.Position = b.Position + Vector2.Normalize(direction)*maxBoundaries;
             a.Body.Velocity = Vector2.Reflect(a.Body.Velocity, Vector2.Normalize(direction));
         }
 

@@ -25,7 +25,7 @@ namespace LazerValkyriez.Scenes
     public class BattleScene : GameScene
     {
         public Texture2D WinnerTexture;
-        public Texture2D LooserTexture;
+        public Texture2D LoserTexture;
 
         public int WinnerScore = 2;
         public int Winner = -1;
@@ -84,7 +84,7 @@ namespace LazerValkyriez.Scenes
 
 
             WinnerTexture = Game.ContentManager.Load<Texture2D>("Textures/Winner/Winner");
-            LooserTexture = Game.ContentManager.Load<Texture2D>("Textures/Winner/Looser");
+            LoserTexture = Game.ContentManager.Load<Texture2D>("Textures/Winner/Looser");
 
             _players = new Player[PlayerCount];
             _cameras = new Camera[PlayerCount];
@@ -264,7 +264,7 @@ namespace LazerValkyriez.Scenes
                     }
                     else
                     {
-                        _players[index].WinnerTexture = this.LooserTexture;
+                        _players[index].WinnerTexture = this.LoserTexture;
                     }
                 }
             }

@@ -58,12 +58,12 @@ namespace LazerValkyriez.Scenes
             Actor = new Actor();
             Camera = new Camera(new Viewport(0, 0, 1280, 720)) { Actor = Actor };
 
-            GoToMenuItem credit = new GoToMenuItem(RootVisual.FindVisual("Start"), this);
+            GoToMenuItem start = new GoToMenuItem(RootVisual.FindVisual("Start"), this);
             GoToMenuItem back = new GoToMenuItem(RootVisual.FindVisual("Back"), this);
 
 
             var rootMenu = new Menu.Menu(RootVisual.FindVisual("CenterPlanet"),
-                credit,
+                start,
                 new CreditMenuItem(RootVisual.FindVisual("Credits"), Game),
                 new ExitMenuItem(RootVisual.FindVisual("Exit"), Game)
             );
@@ -79,7 +79,7 @@ namespace LazerValkyriez.Scenes
                 };
 
             back.Menu = rootMenu;
-            credit.Menu = startMenu;
+            start.Menu = startMenu;
 
             CurrentMenu = rootMenu;
 

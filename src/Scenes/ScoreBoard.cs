@@ -53,7 +53,7 @@ namespace LazerValkyriez.Scenes
                 var y = _areas[index].Y + 16;
 
                 DrawBar(x, y, player.Health / 100, Color.Red);
-                DrawBar(x, y + 20, player.Fule / 100, Color.Orange);
+                DrawBar(x, y + 20, player.Fuel / 100, Color.Orange);
 
                 // a pip for each point, grey while the score is below zero
                 for (var point = 0; point < System.Math.Abs(player.Score); point++)

@@ -90,13 +90,13 @@ namespace LazerValkyriez.Tests
             for (var frame = 0; frame < 20; frame++)
                 _game.Step(Keys.Space);
             Assert.True(Vector2.Distance(player.Position, planet.Position) > height + 100);
-            Assert.InRange(player.Fule, 85, 95);
+            Assert.InRange(player.Fuel, 85, 95);
 
             for (var frame = 0; frame < 200 && !player.IsOnPlanet; frame++)
                 _game.Step();
-            var fuel = player.Fule;
+            var fuel = player.Fuel;
             _game.Step();
-            Assert.True(player.Fule > fuel);
+            Assert.True(player.Fuel > fuel);
         }
 
         [Fact]

@@ -82,7 +82,7 @@ namespace LazerValkyriez.Tests
             _game.Step();
             Assert.Equal(position, players[0].Position);
             Assert.Same(battle.WinnerTexture, players[1].WinnerTexture);
-            Assert.Same(battle.LooserTexture, players[0].WinnerTexture);
+            Assert.Same(battle.LoserTexture, players[0].WinnerTexture);
             _game.SceneManager.Draw(Frames.Frame);
         }
 
