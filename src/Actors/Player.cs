@@ -395,7 +395,7 @@ namespace LazerValkyriez.Actors
 
 			// gun fire
 
-			if ((!Input.FireA.IsPressed && _rocketCharge > 0))
+			if (!Input.FireA.IsPressed && _rocketCharge > 0)
 			{
 				Cooldown = 300;
 
@@ -514,7 +514,7 @@ namespace LazerValkyriez.Actors
 
 		public void Spawn(World world)
 		{
-			Health = 100;
+			Health = MAX_HEALTH;
 
 			world.Add(this);
 

@@ -71,7 +71,7 @@ namespace LazerValkyriez.Actors
                         if (Collision.CheckCollision(this, actor))
                         {
                             World.Remove(this);
-                            var player = ((Player) actor);
+                            var player = (Player) actor;
                             player.TakeDamage(Damage, Owner);
 
                             Game.SoundManager.GetCue("Explosion").Play();

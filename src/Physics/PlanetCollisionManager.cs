@@ -16,9 +16,6 @@ namespace LazerValkyriez.Physics
 
         public void ResolveCollision(PlanetActor a, PlanetActor b, CollisionResolveMode mode)
         {
-            var bodyA = a.Body;
-            var bodyB = b.Body;
-
             var maxBoundaries = a.Radius + b.Radius;
 
             var direction = a.Position - b.Position;

@@ -47,7 +47,6 @@ namespace LazerValkyriez.Physics
         public void Update(GameTime gameTime)
         {
             var elapsed = (float)gameTime.ElapsedGameTime.TotalMilliseconds;
-            var invElapsed = 1.0f/elapsed;
 
             foreach (var body in _bodies)
             {

@@ -101,7 +101,7 @@ namespace LazerValkyriez.Scenes
             WorldStoryboard.Play();
 
 
-            Background = (GameVisual) GameVisualHelper.FindVisual(visuals, "Background");
+            Background = GameVisualHelper.FindVisual(visuals, "Background");
 
             var i = 1;
             while (true)
